@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using System.Threading;
 using System.Security.AccessControl;
 using BMS.Utils;
-using BMS.Utils.DataTypeConverter;
 using BMS.ServicesWrapper.EIS;
 
 namespace BMS.ServicesWrapper

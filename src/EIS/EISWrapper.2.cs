@@ -9,7 +9,6 @@ using BMS.Facade.Data.Util;
 using BMS.ServicesWrapper.BMService;
 using BMS.ServicesWrapper.Proxy.EIS;
 using BMS.Utils;
-using BMS.Utils.EIS;
 
 using MinoTia.HL7.ITS;
 using MinoTia.HL7.ITS.Extension.EIS;

@@ -10,8 +10,6 @@ using MinoTia.HL7.ITS.Extension.EIS;
 using System.Xml.Serialization;
 using BMS.Utils;
 using BMS.Facade.Data.Util;
-using BMS.Facade.Data.Exceptions;
-using BMS.Exceptions;
 using BMS.ServicesWrapper.BMService;
 using EIS = MinoTia.HL7.ITS.Extension.EIS;
 using MinoTia.Tracing;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MinoTia.HL7.ITS;
 using BMS.Utils;
-using EISContracts;
 using MinoTia.HL7.ITS.Extension.EIS;
 using MinoTia.HL7.RIM.Extension.COCT_MT050001_QUALIFIED;
 using BMS.Facade.Data;

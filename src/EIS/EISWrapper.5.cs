@@ -6,10 +6,10 @@ using BMS.ServicesWrapper.Proxy.EIS;
 using BMS.Facade.Data;
 using Proxy = BMS.ServicesWrapper.Proxy.EIS;
 using MinoTia.HL7.ITS;
-using BMS.Contracts.Security;
 using MinoTia.HL7.ITS.Extension.EIS;
 using System.Reflection;
 using MinoTia.Tracing;
+using Action = MinoTia.HL7.ITS.Extension.EIS.Action;
 
 namespace BMS.ServicesWrapper.EIS
 {

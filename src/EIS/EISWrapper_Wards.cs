@@ -12,7 +12,6 @@ using BMS.Utils;
 using BMS.Facade.Data;
 using BMS.Facade.Data.Util;
 using BMS.ServicesWrapper.Proxy.EIS;
-using BMS.ServicesWrapper.Exceptions;
 using BMS.ServicesWrapper.BMService;
 
 namespace BMS.ServicesWrapper.EIS
@@ -194,6 +193,7 @@ namespace BMS.ServicesWrapper.EIS
 
 				//Check the entity service.
 				TraitList wTraits = new TraitList { 	TraitManager.CreateTraitPairForIen(ien),
+														TraitManager.CreateTraitPairForPlaceType("WARD"),
 														TraitManager.CreateTraitPair("OWN", new R_OwnedEntity { Scoper = new VistaSite {Id = vistaSiteId}.GetEntityInRole()  })
                 };
 

@@ -4,13 +4,10 @@ using System.Linq;
 using System.Threading;
 using BMS.Utils;
 using MinoTia.HL7.ITS;
-using MinoTia.HL7.RIM;
 using System.Configuration;
 using EVSProxy = BMS.ServicesWrapper.Proxy.EVS;
-using RSProxy = BMS.ServicesWrapper.Proxy.RS;
 
 
-using BMS.ServicesWrapper.Proxy;
 using BMS.ServicesWrapper.Proxy.EVS.MAPI;
 using MinoTia.EVS.CTSMAPI;
 using BMS.ServicesWrapper.BMService;
@@ -490,7 +487,7 @@ namespace BMS.ServicesWrapper.EVS
                     });
                 }
             }
-            return new List<CD>(result);
+            return new List<CD>(result ?? new CD[0]);
         }
 
         /// <summary>
@@ -548,8 +545,8 @@ namespace BMS.ServicesWrapper.EVS
                     });
                 }
             }
-            // When MatchText is empty, result is still null when it reaches this constructor.
-            return new List<CDWithProperties>(result);
+            // When MatchText is empty, no search is made and the list is empty.
+            return new List<CDWithProperties>(result ?? new CDWithProperties[0]);
         }
 
         /// <summary>

@@ -1,0 +1,141 @@
+namespace BMS.ServicesWrapper.Proxy.EVS.VAPI {
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class BrowserOperationsClient : System.ServiceModel.ClientBase<BrowserOperations>, System.IDisposable {
+
+        private BrowserOperationsClient _instance;
+        private string _endpointConfigurationName;
+        private string _remoteAddress;
+        private System.ServiceModel.EndpointAddress _endpointAddress;
+        private System.ServiceModel.Channels.Binding _binding;
+
+        private void InitProxyInstance()
+        {
+            try
+            {
+                if (_instance != null)
+                {
+                    if (_instance.State != System.ServiceModel.CommunicationState.Faulted)
+                    {
+                        _instance.Close();
+                    }
+                    else
+                    {
+                        _instance.Abort();
+                    }
+                }
+            }
+            catch
+            {
+            }
+
+            if (_binding != null)
+            {
+                _instance = new BrowserOperationsClient(_binding, _endpointAddress);
+            }
+            else
+            {
+                if (_endpointAddress != null)
+                {
+                    _instance = new BrowserOperationsClient(_endpointConfigurationName, _endpointAddress);
+                }
+                else
+                {
+                    if (_remoteAddress != null)
+                    {
+                        _instance = new BrowserOperationsClient(_endpointConfigurationName, _remoteAddress);
+                    }
+                    else
+                    {
+                        if (_endpointConfigurationName != null)
+                        {
+                            _instance = new BrowserOperationsClient(_endpointConfigurationName);
+                        }
+                        else
+                        {
+                            _instance = new BrowserOperationsClient();
+                        }
+                    }
+                }
+            }
+
+        }
+
+
+        void System.IDisposable.Dispose() { Close(); }
+        public void Close()
+        {
+            try
+            {
+                if (_instance != null)
+                {
+                    ((System.ServiceModel.ClientBase<BrowserOperations>)_instance).Close();
+                }
+
+                if (_instance != (object)this)
+                {
+                    base.Close();
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        public void Abort()
+        {
+            try
+            {
+                if (_instance != null)
+                {
+                    ((System.ServiceModel.ClientBase<BrowserOperations>)_instance).Abort();
+                }
+                if (_instance != (object) this)
+                {
+                    base.Abort();
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        public BrowserOperationsClient() : base()
+        {
+            _instance = this;
+        }
+        
+        public BrowserOperationsClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName)
+        {
+            _instance = this;
+            _endpointConfigurationName = endpointConfigurationName;
+        }
+        
+        public BrowserOperationsClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress)
+        {
+            _instance = this;
+            _endpointConfigurationName = endpointConfigurationName;
+            _remoteAddress = remoteAddress;
+        }
+        
+        public BrowserOperationsClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress)
+        {
+            _instance = this;
+            _endpointConfigurationName = endpointConfigurationName;
+            _endpointAddress = remoteAddress;
+        }
+        
+        public BrowserOperationsClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress)
+        {
+            _instance = this;
+            _binding = binding;
+            _endpointAddress = remoteAddress;
+        }
+    }
+}

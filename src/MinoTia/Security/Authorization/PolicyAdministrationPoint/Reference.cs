@@ -16,7 +16,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private System.Guid IdField;
+        private string IdField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private string login;
@@ -32,12 +32,12 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public System.Guid Id {
+        public string Id {
             get {
                 return this.IdField;
             }
             set {
-                if ((this.IdField.Equals(value) != true)) {
+                if ((object.ReferenceEquals(this.IdField, value) != true)) {
                     this.IdField = value;
                     this.RaisePropertyChanged("Id");
                 }
@@ -92,14 +92,14 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public string description {
+        public string Description {
             get {
                 return this.descriptionField;
             }
             set {
                 if ((object.ReferenceEquals(this.descriptionField, value) != true)) {
                     this.descriptionField = value;
-                    this.RaisePropertyChanged("description");
+                    this.RaisePropertyChanged("Description");
                 }
             }
         }
@@ -131,14 +131,14 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public string name {
+        public string Name {
             get {
                 return this.nameField;
             }
             set {
                 if ((object.ReferenceEquals(this.nameField, value) != true)) {
                     this.nameField = value;
-                    this.RaisePropertyChanged("name");
+                    this.RaisePropertyChanged("Name");
                 }
             }
         }
@@ -697,7 +697,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         void RevokePermission(string resourceId, string actionId, string roleId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IAdministrativeFunctions/GetRoles", ReplyAction="http://tempuri.org/IAdministrativeFunctions/GetRolesResponse")]
-        System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool assignedOnly);
+        System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool ReturnPermissions);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IAdministrativeFunctions/GetUserRoles", ReplyAction="http://tempuri.org/IAdministrativeFunctions/GetUserRolesResponse")]
         System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetUserRoles(MinoTia.Security.Authorization.PolicyAdministrationPoint.User user);
@@ -1214,11 +1214,11 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
             }
         }
         
-        public System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool assignedOnly)
+        public System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool ReturnPermissions)
         {
             try
             {
-                return _instance.Channel.GetRoles(assignedOnly);
+                return _instance.Channel.GetRoles(ReturnPermissions);
             }
             catch(System.Exception x)
             {
@@ -1227,7 +1227,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
                     throw;
                 }
                 InitProxyInstance();
-                return _instance.Channel.GetRoles(assignedOnly);
+                return _instance.Channel.GetRoles(ReturnPermissions);
             }
             finally
             {

@@ -29,6 +29,7 @@ namespace BMS.ServicesWrapper.Tests
             string ssn = EisHelp.FreshSsn();
             var patient = new Patient { FirstName = "ANN", LastName = EisHelp.Fresh(), SSN = new II("SSN", ssn), IENList = new List<II> { new II("740", "71") } };
             _eis.CreatePatient(patient);
+            Assert.Equal("BMS", patient.Id.root);
             Patient found = _eis.GetPatientBySsn(new II("SSN", ssn), "740");
             Assert.Equal(patient.Id.extension, found.Id.extension);
             Assert.Equal(new[] { "740:71" }, Iens(found));

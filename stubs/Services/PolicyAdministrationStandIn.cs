@@ -29,7 +29,7 @@ namespace BMS.StandIns
         List<DefinitionBase> GetPermissionsByResourceType(string resourceType);
 
         [OperationContract(Action = "http://tempuri.org/IAdministrativeFunctions/GetRoles", ReplyAction = "http://tempuri.org/IAdministrativeFunctions/GetRolesResponse")]
-        List<Role> GetRoles(bool ReturnPermissions);
+        List<Role> GetRoles(bool assignedOnly);
 
         [OperationContract(Action = "http://tempuri.org/IAdministrativeFunctions/GetBulkPolicies", ReplyAction = "http://tempuri.org/IAdministrativeFunctions/GetBulkPoliciesResponse")]
         List<Role_Resource> GetBulkPolicies(string resourceIds);
@@ -87,13 +87,11 @@ namespace BMS.StandIns
         }
 
         /// <summary>
-        /// Every role; with ReturnPermissions, each carries the permissions it holds in any policy.
+        /// Every role; with assignedOnly, only the roles that some policy holds.
         /// </summary>
-        public List<Role> GetRoles(bool ReturnPermissions)
+        public List<Role> GetRoles(bool assignedOnly)
         {
-            return _roles.Select(r => NewRole(r, ReturnPermissions
-                ? _policies.Values.Where(p => p.ContainsKey(r.Id)).SelectMany(p => p[r.Id]).Distinct().ToList()
-                : null)).ToList();
+            return _roles.Where(r => !assignedOnly || _policies.Values.Any(p => p.ContainsKey(r.Id))).Select(r => NewRole(r, null)).ToList();
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
             }
         }
         
-        [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Runtime.Serialization.DataMemberAttribute(Name="description")]
         public string Description {
             get {
                 return this.descriptionField;
@@ -130,7 +130,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
             }
         }
         
-        [System.Runtime.Serialization.DataMemberAttribute()]
+        [System.Runtime.Serialization.DataMemberAttribute(Name="name")]
         public string Name {
             get {
                 return this.nameField;
@@ -697,7 +697,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         void RevokePermission(string resourceId, string actionId, string roleId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IAdministrativeFunctions/GetRoles", ReplyAction="http://tempuri.org/IAdministrativeFunctions/GetRolesResponse")]
-        System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool ReturnPermissions);
+        System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetRoles(bool assignedOnly);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IAdministrativeFunctions/GetUserRoles", ReplyAction="http://tempuri.org/IAdministrativeFunctions/GetUserRolesResponse")]
         System.Collections.Generic.List<MinoTia.Security.Authorization.PolicyAdministrationPoint.Role> GetUserRoles(MinoTia.Security.Authorization.PolicyAdministrationPoint.User user);

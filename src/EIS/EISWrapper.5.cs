@@ -36,7 +36,7 @@ namespace BMS.ServicesWrapper.EIS
                 try
                 {
                     eisSemaphore.WaitOne();
-                    entityList = QueryClient.FindEntitiesByTraitWithPaging(inputTraits, EISExtensions.GetOutputTraits(metadata),
+                    entityList = proxy.FindEntitiesByTraitWithPaging(inputTraits, EISExtensions.GetOutputTraits(metadata),
                                                                            Utils.EISConstants.EIS_DOMAIN_ID_LIST,
                                                                            new List<string>
                                                                                {EISExtensions.GetEntityType(metadata)},
@@ -62,7 +62,7 @@ namespace BMS.ServicesWrapper.EIS
                             // the finally, so no slot is held between pages or kept when a call
                             // throws.
                             eisSemaphore.WaitOne();
-                            entityList.AddRange(QueryClient.FindEntitiesByTraitWithPaging(inputTraits,
+                            entityList.AddRange(proxy.FindEntitiesByTraitWithPaging(inputTraits,
                                                                                           EISExtensions.GetOutputTraits
                                                                                               (metadata),
                                                                                           Utils.EISConstants.

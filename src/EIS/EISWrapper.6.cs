@@ -85,6 +85,9 @@ namespace BMS.ServicesWrapper.EIS
             }
         }
 
+        /// <summary>
+        /// All places of the kind of the given place, paged through the Windows-authenticated client.
+        /// </summary>
         private IList<Place> GetPlacesUsingWindowsAuthentication(Place metadata)
         {
             DateTime entryTime = DateTime.UtcNow;

@@ -201,8 +201,8 @@ namespace BMS.ServicesWrapper.EIS
 				try
 				{
 					eisSemaphore.WaitOne();
-					// The query searches every domain in EIS_DOMAIN_ID_LIST by ien and owning
-					// site. It uses only the first match, even when more than one entity is
+					// The query searches every domain in EIS_DOMAIN_ID_LIST by ien, place type and
+					// owning site. It uses only the first match, even when more than one entity is
 					// returned.
 					eisWards = QueryClient.FindEntitiesByTrait(wTraits, EISExtensions.WARD_OUTPUT_TRAITS, EISConstants.EIS_DOMAIN_ID_LIST, new List<string>{"HL7-RIM-V3-Place"});
 				}

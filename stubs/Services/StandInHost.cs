@@ -1,5 +1,5 @@
-// Stand-in for the hosting of the remote services: starts every stand-in in this assembly on the
-// addresses of the caller's WCF client endpoints (localhost), and stops them.
+// Starts and stops the stand-ins of the remote services: every stand-in in this assembly is served on
+// the addresses of the caller's WCF client endpoints (localhost).
 using System;
 using System.Collections.Generic;
 using System.Configuration;

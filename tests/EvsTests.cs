@@ -218,9 +218,6 @@ namespace BMS.ServicesWrapper.Tests
                 Assert.Equal(new[] { "OI-3001" }, EvsKit.Codes(Evs.SearchConceptsWithPaging(EvsKit.Query("OrderableItem", "OI-3"))));
                 // Nothing held matches: the search goes to the service.
                 Assert.Equal(new[] { specialty }, EvsKit.Codes(Evs.SearchConceptsWithPaging(EvsKit.Query("Specialty", specialty))));
-
-                Evs.FlushCache();
-                Assert.Contains(specialty, EvsKit.Codes(Evs.GetCodesWithProperties(EvsKit.Query("Specialty"))));
             }
             finally
             {

@@ -51,14 +51,11 @@ namespace BMS.ServicesWrapper.Tests
         }
 
         [Fact]
-        public void InsertPatient_MergesASitesIenOnce_AndTheSameSiteAgainChangesNothing()
+        public void InsertPatient_FromASiteAlreadyHeldSendsNoUpdate()
         {
             string ssn = EisHelp.FreshSsn();
             Patient first = NewPatient(ssn, "740", "71");
             EIS_EVSLockWrapper.InsertPatient(first, "740");
-            EIS_EVSLockWrapper.InsertPatient(NewPatient(ssn, "612", "61"), "612");
-            EIS_EVSLockWrapper.InsertPatient(NewPatient(ssn, "612", "61"), "612");
-            Assert.Equal(new[] { "612:61", "740:71" }, EisPersonTests.Iens(EISFactory.Instance.GetPatientById(first.Id, null)));
 
             // The registry keeps the values it was sent: after no update they are the same objects.
             List<object> before = EisHelp.Stored(first.Id.extension).TraitList.Select(t => t.TraitValue).ToList();

@@ -123,7 +123,7 @@ namespace BMS.ServicesWrapper.EIS
                 return null;
 
             Place result = (Place)Activator.CreateInstance(place.GetType());
-            result.Id = new II(entity.DomainIdentifier, entity.Identifier);
+            result.Id = Translator.ExtractIdentifier(entity);
             result.Name = GetText(entity, "NAME");
 
             if (result is Visn)

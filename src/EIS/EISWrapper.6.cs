@@ -63,7 +63,7 @@ namespace BMS.ServicesWrapper.EIS
 
         /// <summary>
         /// The places of the kind of the given place that match the traits. The call is not throttled
-        /// by eisSemaphore: GetHospitalLocations already holds a slot around it.
+        /// by eisSemaphore: its callers that need it hold a slot around it.
         /// </summary>
         private IList<Place> GetPlaces(Place metadata, TraitList traitList)
         {
@@ -279,22 +279,18 @@ namespace BMS.ServicesWrapper.EIS
             try
             {
                 TraitList traitList = new TraitList {
-                    TraitManager.CreateTraitPair("UID", new II("SITE", vistaSiteId.extension)),
-                    TraitManager.CreateTraitPairForPlaceType(new Bed().GetPlaceType())
+                    TraitManager.CreateTraitPair("UID", new II("SITE", vistaSiteId.extension))
                 };
 
-                List<Entity> entityList = null;
                 try
                 {
                     eisSemaphore.WaitOne();
-                    entityList = QueryClient.FindEntitiesByTrait(traitList, EISExtensions.BED_OUTPUT_TRAITS, EISConstants.EIS_DOMAIN_ID_LIST, new List<string> { EISConstants.EIS_PLACE_TYPE });
+                    return GetPlaces(new Bed(), traitList).Cast<Bed>().ToList();
                 }
                 finally
                 {
                     eisSemaphore.Release();
                 }
-
-                return entityList.Select(entity => Translator.TranslateBed(entity)).ToList();
             }
             finally
             {
@@ -345,28 +341,20 @@ namespace BMS.ServicesWrapper.EIS
                 if (hospitalLocation != null)
                     return hospitalLocation;
 
-                HospitalLocation metadata = new HospitalLocation();
                 TraitList traitList = new TraitList {
                     TraitManager.CreateTraitPairForIen(ien),
-                    TraitManager.CreateTraitPair("OWN", new R_OwnedEntity { Scoper = new VistaSite { Id = vistaSiteId }.GetEntityInRole() }),
-                    TraitManager.CreateTraitPairForPlaceType(metadata.GetPlaceType())
+                    TraitManager.CreateTraitPair("OWN", new R_OwnedEntity { Scoper = new VistaSite { Id = vistaSiteId }.GetEntityInRole() })
                 };
 
-                List<Entity> entityList = null;
                 try
                 {
                     eisSemaphore.WaitOne();
-                    entityList = QueryClient.FindEntitiesByTrait(traitList, metadata.GetOutputTraits(), EISConstants.EIS_DOMAIN_ID_LIST, new List<string> { metadata.GetEntityType() });
+                    return GetPlaces(new HospitalLocation(), traitList).Cast<HospitalLocation>().FirstOrDefault();
                 }
                 finally
                 {
                     eisSemaphore.Release();
                 }
-
-                if (entityList != null && entityList.Count > 0)
-                    return Translator.TranslateHospitalLocation(entityList[0]);
-
-                return null;
             }
             finally
             {

@@ -164,14 +164,13 @@ namespace BMS.ServicesWrapper
                     else
                     {
                         // Picks this site's identifier from the incoming patient by matching root
-                        // against vistaCode, ignoring case. If none matches, ien is null and
-                        // CheckPatientIen reads ien.root, which throws; the catch below logs that
-                        // throw and the existing record is left unchanged.
+                        // against vistaCode, ignoring case. If none matches, ien is null, nothing
+                        // is added and the existing record is left unchanged.
                         var ien = obj.IENList.Where(ii => ii.root.Equals(vistaCode, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
                         // The site identifier is appended and saved only when the exact root and
                         // extension pair is missing, so repeated calls for the same site leave the
                         // list unchanged.
-                        if (!CheckPatientIen(persval, ien))
+                        if (ien != null && !CheckPatientIen(persval, ien))
                         {
                             // A stored patient may come back with no identifier list at all; one
                             // is created so this site's identifier can be added.

@@ -48,6 +48,15 @@ namespace BMS.ServicesWrapper.Tests
             Patient stored = EISFactory.Instance.GetPatientBySsn(new II("SSN", ssn), null);
             Assert.Equal(first.Id.extension, stored.Id.extension);
             Assert.Equal(new[] { "612:61", "740:71" }, EisPersonTests.Iens(stored));
+
+            // A patient held with no IEN, sent by a site whose IEN it lacks, gains no identifier.
+            string bare = EisHelp.FreshSsn();
+            EISFactory.Instance.CreatePatient(new Patient { FirstName = "JANE", LastName = "DOE", SSN = new II("SSN", bare), IENList = new List<II>() });
+            Patient lacking = NewPatient(bare, "612", "62");
+            EIS_EVSLockWrapper.InsertPatient(lacking, "740");
+            stored = EISFactory.Instance.GetPatientBySsn(new II("SSN", bare), null);
+            Assert.Equal(stored.Id.extension, lacking.Id.extension);
+            Assert.DoesNotContain(EisHelp.Stored(stored.Id.extension).TraitList, t => t.TraitIdentifier == "IEN_LIST");
         }
 
         [Fact]

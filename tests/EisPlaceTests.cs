@@ -363,6 +363,13 @@ namespace BMS.ServicesWrapper.Tests
                 Assert.Equal(new[] { ward.Id.extension }, EisHelp.Scopers(stored, "SDLOC"));
                 Assert.Equal(new[] { "DIV-500C" }, EisHelp.Scopers(stored, "MNT"));
                 Assert.Equal("Quiet", _eis.GetBed(bed.Ien, EisHelp.Id("SITE-500")).CommentList.Single().Comment);
+
+                // A division that a kept ward still reaches keeps its role when another ward of it goes.
+                Bed shared = EisHelp.NewBed(EisHelp.Fresh(), "SITE-500", "WARD-500-1", "WARD-500-2");
+                _eis.CreateBed(shared);
+                shared.WardList.RemoveAt(0);
+                _eis.UpdateBed(shared);
+                Assert.Equal(new[] { "DIV-500A", "DIV-500B" }, EisHelp.Scopers(EisHelp.Stored(shared.Id.extension), "MNT"));
             }
             finally
             {

@@ -320,6 +320,8 @@ namespace BMS.ServicesWrapper.EIS
                             // Two removed wards can share a division. Removing duplicates without
                             // regard to case means each division is nullified once.
                             newList = newList.Distinct(StringComparer.InvariantCultureIgnoreCase).ToList();
+                            // The divisions of the wards in the bed's new list keep their roles.
+                            var keptDivisions = parents.Select(a => GetWard(a.Id)).Where(a => a != null && a.DivisionList != null).SelectMany(a => a.DivisionList.Select(b => b.Id.extension)).ToList();
                             foreach (var addGrandFatherId in newList)
                             {
                                 // The division identifier reuses the bed's root with the extension
@@ -329,9 +331,9 @@ namespace BMS.ServicesWrapper.EIS
                                     newParentsId.Where(a => a.extension.Equals(addGrandFatherId, StringComparison.InvariantCultureIgnoreCase)).
                                         FirstOrDefault();
                                 // The division role is nullified only when that division came from
-                                // one of the bed's current wards. A division that was never
-                                // reached through a ward is left alone.
-                                if (addGrandFatherNew != null)
+                                // one of the bed's current wards and no ward in its new list reaches
+                                // it. A division that was never reached through a ward is left alone.
+                                if (addGrandFatherNew != null && !keptDivisions.Contains(addGrandFatherId, StringComparer.InvariantCultureIgnoreCase))
                                 {
                                     IdentifierValuePair addGrandFatherRole = CreateParentRole(place, addGrandFather);
                                     addGrandFatherRole.action = Action.nullify;

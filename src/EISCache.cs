@@ -25,7 +25,8 @@ namespace BMS.ServicesWrapper
 
         /// <summary>
         /// Guards the bed dictionary and its ward, division and site indexes. Each lock below
-        /// covers its own group, and FlushCache takes them one at a time and never nested.
+        /// covers its own group. One is taken inside another only in the order shared lock, ward
+        /// lock, bed lock; FlushCache takes them one at a time and never nested.
         /// </summary>
         private static readonly System.Threading.ReaderWriterLockSlim bedCacheLock = new System.Threading.ReaderWriterLockSlim();
         private static readonly System.Threading.ReaderWriterLockSlim wardCacheLock = new System.Threading.ReaderWriterLockSlim();
@@ -893,24 +894,34 @@ namespace BMS.ServicesWrapper
                     _logger.LogInformation("Loaded divisions in cache");
 
                     var wards = _EISWrapper.GetPlaces(new Ward()).Cast<Ward>().ToList();
-                    foreach (var record in wards)
+                    // The ward dictionary and its indexes belong to the ward lock, which their
+                    // readers and other writers take.
+                    wardCacheLock.EnterWriteLock();
+                    try
                     {
-                        _wards.TryAdd(record.Id.extension, record);
-
-                        if (!_cacheWardsByVista.ContainsKey(record.VistaSite.Id.extension))
+                        foreach (var record in wards)
                         {
-                            _cacheWardsByVista.TryAdd(record.VistaSite.Id.extension, new List<string>());
+                            _wards.TryAdd(record.Id.extension, record);
+
+                            if (!_cacheWardsByVista.ContainsKey(record.VistaSite.Id.extension))
+                            {
+                                _cacheWardsByVista.TryAdd(record.VistaSite.Id.extension, new List<string>());
+                            }
+                            _cacheWardsByVista[record.VistaSite.Id.extension].Add(record.Id.extension);
                         }
-                        _cacheWardsByVista[record.VistaSite.Id.extension].Add(record.Id.extension);
+                        // Every loaded division gets an entry, even an empty list, so
+                        // GetWardsByDivision returns an empty list rather than null for a known
+                        // division. For example, 3 divisions and 10 wards give 30 DivisionList scans.
+                        foreach (var id in _divisions.Keys)
+                        {
+                            // The division comparison is case-insensitive, matching the dictionaries'
+                            // comparer.
+                            _cacheWardsByDivision.TryAdd(id, wards.Where(a => a.DivisionList != null && a.DivisionList.Where(b => b.Id.extension.Equals(id, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault() != null).Select(c => c.Id.extension).ToList());
+                        }
                     }
-                    // Every loaded division gets an entry, even an empty list, so
-                    // GetWardsByDivision returns an empty list rather than null for a known
-                    // division. For example, 3 divisions and 10 wards give 30 DivisionList scans.
-                    foreach (var id in _divisions.Keys)
+                    finally
                     {
-                        // The division comparison is case-insensitive, matching the dictionaries'
-                        // comparer.
-                        _cacheWardsByDivision.TryAdd(id, wards.Where(a => a.DivisionList != null && a.DivisionList.Where(b => b.Id.extension.Equals(id, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault() != null).Select(c => c.Id.extension).ToList());
+                        wardCacheLock.ExitWriteLock();
                     }
 
                     // The bulk load never touches beds or hospital locations. Those are filled
@@ -949,6 +960,11 @@ namespace BMS.ServicesWrapper
                 bedCacheLock.EnterWriteLock();
                 try
                 {
+                    // A flush since the check above leaves the site to be loaded whole by its next
+                    // lookup.
+                    if (!_cacheBedsByVista.ContainsKey(remoteEntity.VistaSite.Id.extension))
+                        return;
+
                     //remove all records of id by WardList
                     if (_beds.ContainsKey(remoteEntity.Id.extension))
                     {
@@ -1126,20 +1142,19 @@ namespace BMS.ServicesWrapper
                     }
                 }
 
+                //remove all records of id by VistaSite
+                // Removing from every site and then adding keeps exactly one copy of the id, under
+                // its current site.
+                foreach (var vistaId in _cacheWardsByVista.Keys)
+                    _cacheWardsByVista[vistaId].Remove(remoteEntity.Id.extension);
+
                 // Only a real site id is indexed. A null or empty-Guid site leaves the ward out of
                 // every site list.
                 if (remoteEntity.VistaSite != null && remoteEntity.VistaSite.Id != null && !String.IsNullOrEmpty(remoteEntity.VistaSite.Id.extension) && remoteEntity.VistaSite.Id.extension != Guid.Empty.ToString())
                 {
-                    //remove all records of id by VistaSite
                     if (!_cacheWardsByVista.ContainsKey(remoteEntity.VistaSite.Id.extension))
                     {
                         _cacheWardsByVista.TryAdd(remoteEntity.VistaSite.Id.extension, new List<string>());
-                    }
-                    else
-                    {
-                        // Removing and then adding keeps exactly one copy of the id under this
-                        // site. Any copy under a previous site is not removed.
-                        _cacheWardsByVista[remoteEntity.VistaSite.Id.extension].Remove(remoteEntity.Id.extension);
                     }
                     _cacheWardsByVista[remoteEntity.VistaSite.Id.extension].Add(remoteEntity.Id.extension);
                 }
@@ -1459,13 +1474,9 @@ namespace BMS.ServicesWrapper
                 foreach (var divisionId in _cacheWardsByDivision.Keys)
                     _cacheWardsByDivision[divisionId].Remove(id.extension);
 
-                // The ward's bed index is dropped under the ward lock, not the bed lock, so it can
-                // interleave with bed writers.
-                if (_cacheBedsByWard.ContainsKey(id.extension))
-                {
-                    List<string> toRemove;
-                    _cacheBedsByWard.TryRemove(id.extension, out toRemove);
-                }
+                // The ward's bed index is dropped under the bed lock, so bed writers that walk the
+                // ward keys never meet a key removed midway.
+                RemoveIndex(bedCacheLock, _cacheBedsByWard, id.extension);
 
                 if (_wards.ContainsKey(id.extension))
                 {
@@ -1488,18 +1499,10 @@ namespace BMS.ServicesWrapper
                     if (_cacheDivisionsByFacility[facilityId].Remove(id.extension))
                         break;
 
-                // Removes this division's bed and ward indexes. It does not remove the beds or
-                // wards themselves.
-                if (_cacheBedsByDivision.ContainsKey(id.extension))
-                {
-                    List<string> toRemove;
-                    _cacheBedsByDivision.TryRemove(id.extension, out toRemove);
-                }
-                if (_cacheWardsByDivision.ContainsKey(id.extension))
-                {
-                    List<string> toRemove;
-                    _cacheWardsByDivision.TryRemove(id.extension, out toRemove);
-                }
+                // Removes this division's bed and ward indexes, each under its own lock. It does
+                // not remove the beds or wards themselves.
+                RemoveIndex(bedCacheLock, _cacheBedsByDivision, id.extension);
+                RemoveIndex(wardCacheLock, _cacheWardsByDivision, id.extension);
                 if (_divisions.ContainsKey(id.extension))
                 {
                     Division toRemove;
@@ -1509,6 +1512,26 @@ namespace BMS.ServicesWrapper
             finally
             {
                 cacheLock.ExitWriteLock();
+            }
+        }
+
+        /// <summary>
+        /// Drops the key's entry from a by-parent index under the write lock of the index's group.
+        /// </summary>
+        private static void RemoveIndex(System.Threading.ReaderWriterLockSlim indexLock, ConcurrentDictionary<string, List<string>> index, string key)
+        {
+            indexLock.EnterWriteLock();
+            try
+            {
+                if (index.ContainsKey(key))
+                {
+                    List<string> toRemove;
+                    index.TryRemove(key, out toRemove);
+                }
+            }
+            finally
+            {
+                indexLock.ExitWriteLock();
             }
         }
 

@@ -23,8 +23,10 @@ namespace BMS.ServicesWrapper.Tests
                 Assert.Equal("BMS", _security.GetCurrentDomain());
                 Assert.Equal(new[] { "BMS", "BMS-TRAINING" }, _cache.GetAvailableDomains());
                 Assert.Equal(new[] { "BMSNET", "WORKGROUP" }, _cache.GetDomainsOrWorkGroups());
-                Assert.Equal(new[] { "ORGANIZATION-READ", "ORGANIZATION-WRITE" }, _cache.GetPermissionsByResourceType("hl7-rim-v3-organization").Select(p => p.Id));
-                Assert.Equal(new[] { "FAC-500", "FAC-612" }, _cache.GetPoliciesForOrganizations().Select(p => p.Extension));
+                List<DefinitionBase> permissions = _cache.GetPermissionsByResourceType("hl7-rim-v3-organization");
+                Assert.Equal(new[] { "ORGANIZATION-READ", "ORGANIZATION-WRITE" }, permissions.Select(p => p.Id));
+                Assert.All(permissions, p => Assert.IsType<Operation>(p));
+                Assert.Equal(new[] { "FAC-500", "FAC-500B", "FAC-612" }, _cache.GetPoliciesForOrganizations().Select(p => p.Extension));
                 Assert.Equal("ROLE-NURSE", _cache.GetRoleByName("nurses").Id);
                 Assert.Equal(4, _cache.GetRoles().Count);
             }
@@ -57,12 +59,15 @@ namespace BMS.ServicesWrapper.Tests
                 var facilities = new List<PermissionFacility>
                 {
                     new PermissionFacility { Facility = new Facility { Id = new II("BMS", "fac-500") }, ReadAccess = true },
+                    new PermissionFacility { Facility = new Facility { Id = new II("BMS", "FAC-500B") }, WriteAccess = true },
                     new PermissionFacility { Facility = new Facility { Id = new II("BMS", "FAC-740") }, ReadAccess = true, WriteAccess = true }
                 };
                 _cache.ManagePoliciesForOrganizationsByRole(clerk, facilities, false, read, write);
                 Role added = _cache.GetPoliciesForOrganizations().Single(p => p.Extension == "FAC-500").RoleList.Single(r => r.Id == "ROLE-CLERK");
                 Assert.Equal(new[] { "ORGANIZATION-READ" }, added.Permissions);
-                Assert.Equal(2, _cache.GetPoliciesForOrganizations().Count);
+                Role first = _cache.GetPoliciesForOrganizations().Single(p => p.Extension == "FAC-500B").RoleList.Single();
+                Assert.Equal(new[] { "ORGANIZATION-WRITE" }, first.Permissions);
+                Assert.Equal(3, _cache.GetPoliciesForOrganizations().Count);
 
                 clerk.Id = "role-clerk";
                 _cache.ManagePoliciesForOrganizationsByRole(clerk, facilities, true, read, write);
@@ -73,7 +78,7 @@ namespace BMS.ServicesWrapper.Tests
                 _security.FlushCache();
             }
             _cache.ManagePoliciesForOrganizationsByRole(null, null, false, null, null);
-            Assert.Equal(2, _cache.GetPoliciesForOrganizations().Count);
+            Assert.Equal(3, _cache.GetPoliciesForOrganizations().Count);
             _security.FlushCache();
         }
 

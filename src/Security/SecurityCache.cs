@@ -122,9 +122,10 @@ namespace BMS.ServicesWrapper.Security
         /// </summary>
         internal List<DefinitionBase> GetPermissionsByResourceType(string resourceType)
         {
-            if (_permissionsByResourceType.ContainsKey(resourceType))
+            List<DefinitionBase> permissions;
+            if (_permissionsByResourceType.TryGetValue(resourceType, out permissions))
             {
-                return  _permissionsByResourceType[resourceType];
+                return permissions;
             }
             return null;
             
@@ -135,33 +136,31 @@ namespace BMS.ServicesWrapper.Security
         }
         internal Role GetRoleByName(string name)
         {
-            if(_rolesByNames.ContainsKey(name) )
+            Role role;
+            if(_rolesByNames.TryGetValue(name, out role))
             {
-                return _rolesByNames[name];
+                return role;
             }
             return null;
         }
 
         /// <summary>
-        /// Builds a new list as a snapshot of the roles at the time of the call; a role removed in
-        /// between would make the indexer throw.
+        /// Builds a new list as a snapshot of the roles at the time of the call.
         /// </summary>
         internal List<Role> GetRoles()
         {
             List<Role> returnValue = new List<Role>();
 
-            foreach(string roleKey in _rolesByNames.Keys)
-            {
-                returnValue.Add(_rolesByNames[roleKey]);
-            }
+            returnValue.AddRange(_rolesByNames.Values);
             return returnValue;
         }
 
         internal List<Role> GetUserRoles(string id)
         {
-            if(_userRoles.ContainsKey(id))
+            List<Role> roles;
+            if(_userRoles.TryGetValue(id, out roles))
             {
-                return _userRoles[id];
+                return roles;
             }
             return null;
         }
@@ -172,9 +171,10 @@ namespace BMS.ServicesWrapper.Security
         /// </summary>
         internal List<Permission> GetUserPermissionsCache(string userName)
         {
-            if (_userPermissionsCache.ContainsKey(userName))
+            List<Permission> permissions;
+            if (_userPermissionsCache.TryGetValue(userName, out permissions))
             {
-                return _userPermissionsCache[userName];
+                return permissions;
             }
             return null;
         }
@@ -313,10 +313,11 @@ namespace BMS.ServicesWrapper.Security
                         // policy with that extension is updated.
                         org = _policiesByOrganizations.Where(a => a.Extension.Equals(pf.Facility.Id.extension, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
 
-                        // A facility whose policy has no roles yet is skipped, so the first role
-                        // is never added to it here.
-                        if (org != null && org.RoleList != null && org.RoleList.Count > 0)
+                        // A facility whose policy has no roles yet gets a role list, so its first
+                        // role is added here too.
+                        if (org != null)
                         {
+                            if (org.RoleList == null) org.RoleList = new List<Role>();
                             if (isRemove)
                             {
                                 // Removes every entry for this role id in the facility, not just

@@ -36,8 +36,8 @@ namespace BMS.StandIns
     }
 
     /// <summary>
-    /// The policy administration point: domains, permissions by resource type, roles and the
-    /// policies (roles with their permissions) of resources, as seeded; nothing changes them.
+    /// The policy administration point: domains, permissions (operations) by resource type, roles
+    /// and the policies (roles with their permissions) of resources, as seeded; nothing changes them.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class PolicyAdministrationStandIn : IPolicyAdministration
@@ -58,7 +58,7 @@ namespace BMS.StandIns
             _currentDomain = (string)seed.Attribute("currentDomain");
             _availableDomains = seed.Elements("availableDomain").Select(e => e.Value).ToList();
             _domainsOrWorkGroups = seed.Elements("domainOrWorkGroup").Select(e => e.Value).ToList();
-            _permissions = seed.Elements("permission").ToLookup(e => (string)e.Attribute("resourceType"), e => new DefinitionBase { Id = (string)e.Attribute("id") }, StringComparer.OrdinalIgnoreCase);
+            _permissions = seed.Elements("permission").ToLookup(e => (string)e.Attribute("resourceType"), e => (DefinitionBase)new Operation { Id = (string)e.Attribute("id") }, StringComparer.OrdinalIgnoreCase);
             _roles = seed.Elements("role").Select(e => new Role { Id = (string)e.Attribute("id"), Name = (string)e.Attribute("name"), Description = (string)e.Attribute("description") }).ToList();
             _policies = seed.Elements("policy").ToDictionary(
                 e => Key((string)e.Attribute("root"), (string)e.Attribute("extension"), (string)e.Attribute("resourceType")),

@@ -1,19 +1,6 @@
 namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
     
     
-    public partial class User {
-        
-        [field:System.NonSerializedAttribute()]
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        
-        protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
-            if ((propertyChanged != null)) {
-                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
-            }
-        }
-    }
-    
     public partial class Role {
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]

@@ -10,13 +10,10 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
         "licyAdministrationPoint")]
     [System.SerializableAttribute()]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(MinoTia.Security.Authorization.PolicyAdministrationPoint.Role))]
-    public partial class User : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class User : MinoTia.Security.Authorization.PolicyAdministrationPoint.DefinitionBase {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
-        
-        [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private string IdField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private string login;
@@ -28,19 +25,6 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
             }
             set {
                 this.extensionDataField = value;
-            }
-        }
-        
-        [System.Runtime.Serialization.DataMemberAttribute()]
-        public string Id {
-            get {
-                return this.IdField;
-            }
-            set {
-                if ((object.ReferenceEquals(this.IdField, value) != true)) {
-                    this.IdField = value;
-                    this.RaisePropertyChanged("Id");
-                }
             }
         }
         

@@ -98,6 +98,7 @@ namespace BMS.ServicesWrapper.BMService {
             }
             catch
             {
+                Abort();
             }
         }
 

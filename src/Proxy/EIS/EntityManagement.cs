@@ -96,6 +96,7 @@ namespace BMS.ServicesWrapper.Proxy.EIS {
             }
             catch
             {
+                Abort();
             }
         }
 

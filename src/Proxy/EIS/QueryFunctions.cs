@@ -102,6 +102,7 @@ namespace BMS.ServicesWrapper.Proxy.EIS {
             }
             catch
             {
+                Abort();
             }
         }
 

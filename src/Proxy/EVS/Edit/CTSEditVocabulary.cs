@@ -91,6 +91,7 @@ namespace BMS.ServicesWrapper.Proxy.EVS.Edit {
             }
             catch
             {
+                Abort();
             }
         }
 

@@ -86,6 +86,7 @@ namespace BMS.ServicesWrapper.Proxy.EVS.Edit {
             }
             catch
             {
+                Abort();
             }
         }
 

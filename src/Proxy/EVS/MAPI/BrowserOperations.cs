@@ -109,6 +109,7 @@ namespace BMS.ServicesWrapper.Proxy.EVS.MAPI {
             }
             catch
             {
+                Abort();
             }
         }
 

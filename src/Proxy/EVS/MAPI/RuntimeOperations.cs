@@ -94,6 +94,7 @@ namespace BMS.ServicesWrapper.Proxy.EVS.MAPI {
             }
             catch
             {
+                Abort();
             }
         }
 

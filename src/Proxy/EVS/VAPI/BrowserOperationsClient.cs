@@ -81,6 +81,7 @@ namespace BMS.ServicesWrapper.Proxy.EVS.VAPI {
             }
             catch
             {
+                Abort();
             }
         }
 

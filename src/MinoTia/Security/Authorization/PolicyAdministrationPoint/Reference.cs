@@ -931,6 +931,7 @@ namespace MinoTia.Security.Authorization.PolicyAdministrationPoint {
             }
             catch
             {
+                Abort();
             }
         }
 

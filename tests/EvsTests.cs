@@ -124,6 +124,9 @@ namespace BMS.ServicesWrapper.Tests
             List<CDWithProperties> found = Evs.GetCodesWithPropertiesDB(EvsKit.Query("Specialty", "neuro", EVSProperties.Designation, propertyName: "Service"));
             Assert.Equal("NEUR", Assert.Single(found).code);
             Assert.Equal("Medicine", Assert.Single(found[0].Properties).PropertyValue.text);
+            var noProperties = EvsKit.Query("Specialty", "neuro", EVSProperties.Designation);
+            noProperties.Properties = null;
+            Assert.Equal("NEUR", Assert.Single(Evs.GetCodesWithPropertiesDB(noProperties)).code);
         }
 
         [Fact]

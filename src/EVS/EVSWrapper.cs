@@ -311,7 +311,7 @@ namespace BMS.ServicesWrapper.EVS
                     CDWithProperties[] result = null;
                     result = CtsMessageBrowseClient.lookupConceptCodesByDesignationInValueSetWithProperties(
                         domain.ToDescription(), parameters.MatchText, parameters.MatchAlgorithm.ToString(),
-                        Utilities.GetBaseLanguage(parameters.Language), true, 0, parameters.MaxSelectedCodes, parameters.Properties.ToArray());
+                        Utilities.GetBaseLanguage(parameters.Language), true, 0, parameters.MaxSelectedCodes, parameters.Properties == null ? null : parameters.Properties.ToArray());
                     foreach (CDWithProperties cr in result)
                     {
                         results.Add(cr);
@@ -362,7 +362,7 @@ namespace BMS.ServicesWrapper.EVS
                         }
                     }
 
-                    if (csi != null && csi.SupportedLanguages.Count > 0)
+                    if (csi != null && csi.SupportedLanguages != null && csi.SupportedLanguages.Count > 0)
                     {
                         string searchLanguage = null;
                         // The caller's base language is used when the code system supports it.
@@ -449,7 +449,7 @@ namespace BMS.ServicesWrapper.EVS
                     }
                 }
 
-                if (csi != null && csi.SupportedLanguages.Count > 0)
+                if (csi != null && csi.SupportedLanguages != null && csi.SupportedLanguages.Count > 0)
                 {
 
                     // When the caller's language is supported, a concept-code match is capped by
@@ -512,9 +512,9 @@ namespace BMS.ServicesWrapper.EVS
                 vsInfo = this.CtsMessageBrowseClient.lookupValueSetInfo(vsd.ValueSet_id, vsd.ValueSet_name);
                 csi = this.CtsVocabularyRuntimeClient.lookupCodeSystemInfo(vsInfo.Description.BasedOnCodeSystem.CodeSystem_id.V, null);
 
-                if (csi != null && csi.SupportedLanguages.Count > 0)
+                if (csi != null && csi.SupportedLanguages != null && csi.SupportedLanguages.Count > 0)
                 {
-                    if (csi.SupportedLanguages.Contains(Utilities.GetBaseLanguage(parameters.Language).ToLower()))
+                    if (csi.SupportedLanguages.Contains(Utilities.GetBaseLanguage(parameters.Language), StringComparer.InvariantCultureIgnoreCase))
                     {
                         if (parameters.MatchProperty == EVSProperties.Concept)
                         {

@@ -1523,11 +1523,8 @@ namespace BMS.ServicesWrapper
             indexLock.EnterWriteLock();
             try
             {
-                if (index.ContainsKey(key))
-                {
-                    List<string> toRemove;
-                    index.TryRemove(key, out toRemove);
-                }
+                List<string> toRemove;
+                index.TryRemove(key, out toRemove);
             }
             finally
             {

@@ -149,10 +149,7 @@ namespace BMS.ServicesWrapper.Security
         /// </summary>
         internal List<Role> GetRoles()
         {
-            List<Role> returnValue = new List<Role>();
-
-            returnValue.AddRange(_rolesByNames.Values);
-            return returnValue;
+            return new List<Role>(_rolesByNames.Values);
         }
 
         internal List<Role> GetUserRoles(string id)
